@@ -1,0 +1,3 @@
+namespace DalriNo {
+    public delegate void AfterStopDelegate();
+}
