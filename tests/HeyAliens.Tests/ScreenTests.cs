@@ -1,0 +1,166 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Media;
+using Xunit;
+using static HeyAliens.Tests.Driver;
+
+namespace HeyAliens.Tests
+{
+    /// <summary>
+    /// The screens, driven by a pad through the real game.
+    /// </summary>
+    public class ScreenTests
+    {
+        [Fact]
+        public void StartShowsSplashThenStartScreenWithMusicPlaylist()
+        {
+            List<string> tScreens = new List<string>();
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                EachFrame = () => { if (tScreens.Count == 0 || tScreens[^1] != Active.Name) tScreens.Add(Active.Name); };
+                yield return On(UIHelper.ScreenNames.Start);
+                Assert.Equal(MediaState.Playing, MediaPlayer.State);
+                Assert.Same(Engine.Music[0], MediaPlayer.Queue.ActiveSong);
+                MediaPlayer.Stop();
+                Assert.Same(Engine.Music[1], MediaPlayer.Queue.ActiveSong);
+                Assert.Equal(MediaState.Playing, MediaPlayer.State);
+            }
+            Assert.Equal(new[] { UIHelper.ScreenNames.Splash, UIHelper.ScreenNames.Start }, tScreens);
+        }
+
+        [Fact]
+        public void MainMenuMovesAndOpensEachScreenThenBackReturns()
+        {
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return ToMenu();
+                Screen tMenu = Active;
+                yield return Down(2);
+                Assert.Equal(2, Get<int>(tMenu, "mMenuOption"));
+                yield return Btn.DPadUp;
+                yield return TimeSpan.FromMilliseconds(300);
+                Assert.Equal(1, Get<int>(tMenu, "mMenuOption"));
+                foreach (short tStick in new short[] { 32767, -32767 })
+                {
+                    Pad.Axis(1, tStick);
+                    yield return 3;
+                    Pad.Axis(1, 0);
+                    yield return TimeSpan.FromMilliseconds(300);
+                    Assert.Equal(tStick > 0 ? 2 : 1, Get<int>(tMenu, "mMenuOption"));
+                }
+                string[] tScreens = { UIHelper.ScreenNames.Options, UIHelper.ScreenNames.Highscores, UIHelper.ScreenNames.Credits };
+                for (int i = 0; i < 3; i++)
+                {
+                    if (i > 0)
+                        yield return Down(i + 1);
+                    yield return Btn.A;
+                    Assert.Equal(tScreens[i], Active.Name);
+                    yield return i == 1 ? Btn.Back : Btn.B;
+                    Assert.Equal(UIHelper.ScreenNames.MainMenu, Active.Name);
+                }
+                yield return Btn.B;
+                Assert.Equal(UIHelper.ScreenNames.Start, Active.Name);
+            }
+        }
+
+        [Fact]
+        public void OptionsToggleMusicAndStepAndWrapVolumes()
+        {
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return ToMenu();
+                yield return Down(1);
+                yield return Btn.A;
+                yield return Down(1);
+                yield return Btn.A;
+                Assert.False(Engine.MusicEnabled);
+                Assert.Equal(MediaState.Paused, MediaPlayer.State);
+                yield return Btn.A;
+                Assert.True(Engine.MusicEnabled);
+                Assert.Equal(MediaState.Playing, MediaPlayer.State);
+                yield return Down(1);
+                yield return Btn.A;
+                Assert.Equal(0, Engine.SoundVolume);
+                yield return Btn.A;
+                Assert.Equal(1, Engine.SoundVolume);
+                Assert.Equal(0.1f, SoundEffect.MasterVolume, 3);
+                yield return Down(1);
+                yield return Btn.A;
+                Assert.Equal(6, Engine.MusicVolume);
+                Assert.Equal(0.6f, MediaPlayer.Volume, 3);
+                for (int i = 0; i < 5; i++)
+                    yield return Btn.A;
+                Assert.Equal(0, Engine.MusicVolume);
+                yield return Btn.B;
+                Assert.Equal(UIHelper.ScreenNames.MainMenu, Active.Name);
+            }
+        }
+
+        [Fact]
+        public void HighscoresShowTheTenBestSorted()
+        {
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return ToMenu();
+                Array.Reverse(Engine.Scores);
+                yield return Down(2);
+                yield return Btn.A;
+                Assert.Equal(UIHelper.ScreenNames.Highscores, Active.Name);
+                int[] tShown = Engine.Scores.Take(10).Select(s => s.GameScore).ToArray();
+                Assert.Equal(new[] { 1000000, 900000, 800000, 700000, 600000, 400000, 200000, 100000, 50000, 10000 }, tShown);
+            }
+        }
+
+        [Fact]
+        public void PlayFiresScoresLosesLivesPausesAndDies()
+        {
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return ToMenu();
+                yield return Btn.A;
+                Screen tGame = Active;
+                Assert.Equal(UIHelper.ScreenNames.Game, tGame.Name);
+                yield return (Func<bool>)(() => Get<int>(tGame, "Level") == 1);
+                float tStartX = Get<Vector2>(tGame, "mPlayerPos").X;
+                Pad.Axis(0, 32767);
+                yield return 3;
+                Pad.Axis(0, 0);
+                Assert.True(Get<Vector2>(tGame, "mPlayerPos").X > tStartX);
+                Pad.Button(Btn.A, true);
+                yield return (Func<bool>)(() => Get<int>(tGame, "Score") > 0);
+                Pad.Button(Btn.A, false);
+                yield return (Func<bool>)(() => Get<int>(tGame, "Lives") < 5);
+                yield return Btn.Start;
+                Assert.True(Get<bool>(tGame, "isPaused"));
+                yield return Btn.Start;
+                Assert.False(Get<bool>(tGame, "isPaused"));
+                Set(tGame, "Lives", 0);
+                yield return (Func<bool>)(() => Get<int>(tGame, "Lives") < 0);
+                Assert.False(Get<bool>(tGame, "trialdead"));
+                int tScore = Get<int>(tGame, "Score");
+                Assert.Contains(new Score(Engine.GamerName, tScore), Engine.Scores);
+                yield return Btn.Start;
+                Assert.Equal(UIHelper.ScreenNames.MainMenu, Active.Name);
+                yield return Btn.A;
+                yield return Btn.Start;
+                Assert.True(Get<bool>(tGame, "isPaused"));
+                yield return Btn.Back;
+                Assert.Equal(UIHelper.ScreenNames.MainMenu, Active.Name);
+            }
+        }
+    }
+}
