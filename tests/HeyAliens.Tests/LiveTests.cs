@@ -1,0 +1,114 @@
+using System;
+using System.Collections;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+using static HeyAliens.Tests.Driver;
+
+namespace HeyAliens.Tests
+{
+    /// <summary>
+    /// Sign-in, sign-out and the trial gate, through the real game and the LIVE stand-in.
+    /// </summary>
+    public class LiveTests
+    {
+        [Fact]
+        public void StartSignsInThenOpensTheMenuWithGamerNameAndPicture()
+        {
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return On(UIHelper.ScreenNames.Start);
+                Assert.Null(Gamer.SignedInGamers[PlayerIndex.One]);
+                yield return Btn.Start;
+                yield return On(UIHelper.ScreenNames.MainMenu);
+                Assert.Equal(Environment.UserName, Engine.GamerName);
+                Assert.NotSame(Get<Texture2D>(Engine, "mDefaultGP"), Engine.GamerPicture);
+                Assert.Equal(1, Engine.GamerPicture.Width);
+            }
+        }
+
+        [Fact]
+        public void SignOutInTheMenuShowsSignInChangedThenAGoesToStart()
+        {
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return ToMenu();
+                Guide.SignOut(PlayerIndex.One);
+                yield return On(UIHelper.ScreenNames.ChangedSignIn);
+                yield return Btn.A;
+                Assert.Equal(UIHelper.ScreenNames.Start, Active.Name);
+            }
+        }
+
+        [Fact]
+        public void YInTheMenuOpensTheMarketplaceAndTheGameStaysInTrial()
+        {
+            bool tOpened = false;
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return ToMenu();
+                EachFrame = () => tOpened |= Guide.IsVisible;
+                yield return Btn.Y;
+            }
+            Assert.True(tOpened);
+            Assert.True(Guide.IsTrialMode);
+        }
+
+        [Fact]
+        public void TrialEndsTheGameWhenLevelSixStarts()
+        {
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return ToMenu();
+                yield return Btn.A;
+                Screen tGame = Active;
+                yield return (Func<bool>)(() => Get<int>(tGame, "Level") == 1);
+                Set(tGame, "Level", 5);
+                Set(tGame, "mAliens", new int[10, 5]);
+                yield return (Func<bool>)(() => Get<int>(tGame, "Lives") < 0);
+                Assert.Equal(6, Get<int>(tGame, "Level"));
+                Assert.True(Get<bool>(tGame, "trialdead"));
+            }
+        }
+
+        [Fact]
+        public void GraphicsPacksStayInTrialAndCycleInTheFullGame()
+        {
+            Run(pGame => Script());
+
+            IEnumerable Script()
+            {
+                yield return ToMenu();
+                yield return Down(1);
+                yield return Btn.A;
+                yield return Btn.A;
+                Assert.Equal("HV", B360.Graphics.Name);
+                yield return Btn.B;
+                yield return Btn.A;
+                yield return Btn.Y;
+                Assert.Equal("HV", B360.Graphics.Name);
+                Guide.SimulateTrialMode = false;
+                yield return Btn.Y;
+                Assert.Equal("Retro", B360.Graphics.Name);
+                yield return Btn.Start;
+                yield return Btn.Back;
+                yield return Down(1);
+                yield return Btn.A;
+                foreach (string tPack in new[] { "Fuzed", "JustBlocks", "HV" })
+                {
+                    yield return Btn.A;
+                    Assert.Equal(tPack, B360.Graphics.Name);
+                }
+            }
+        }
+    }
+}
