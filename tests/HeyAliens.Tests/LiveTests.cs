@@ -61,22 +61,25 @@ namespace HeyAliens.Tests
             Assert.True(Guide.IsTrialMode);
         }
 
-        [Fact]
-        public void TrialEndsTheGameWhenLevelSixStarts()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void LevelSixEndsTheGameOnlyInTrial(bool pTrial)
         {
             Run(pGame => Script());
 
             IEnumerable Script()
             {
+                Guide.SimulateTrialMode = pTrial;
                 yield return ToMenu();
                 yield return Btn.A;
                 Screen tGame = Active;
                 yield return (Func<bool>)(() => Get<int>(tGame, "Level") == 1);
                 Set(tGame, "Level", 5);
                 Set(tGame, "mAliens", new int[10, 5]);
-                yield return (Func<bool>)(() => Get<int>(tGame, "Lives") < 0);
-                Assert.Equal(6, Get<int>(tGame, "Level"));
-                Assert.True(Get<bool>(tGame, "trialdead"));
+                yield return (Func<bool>)(() => Get<int>(tGame, "Level") == 6);
+                Assert.Equal(pTrial, Get<bool>(tGame, "trialdead"));
+                Assert.Equal(pTrial, Get<int>(tGame, "Lives") < 0);
             }
         }
 

@@ -40,8 +40,12 @@ namespace HeyAliens.Tests
             IEnumerable Script()
             {
                 Guide.SimulateTrialMode = false;
+                NetworkSessionProperties tForeignGame = new NetworkSessionProperties();
+                tForeignGame[0] = 1;
+                NetworkSession tForeign = NetworkSession.Create(NetworkSessionType.PlayerMatch, new[] { new SignedInGamer("Foreign", PlayerIndex.One) }, 2, 0, tForeignGame);
                 yield return ToMenu();
                 yield return JoinAsOtherConsole();
+                Assert.Equal(0, tForeign.RemoteGamers.Count);
                 PacketReader tReader = new PacketReader();
                 NetworkGamer tSender;
                 mOther.LocalGamers[0].ReceiveData(tReader, out tSender);
