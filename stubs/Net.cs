@@ -55,12 +55,9 @@ namespace Microsoft.Xna.Framework.Net
 
     public class NetworkGamer
     {
-        internal NetworkGamer(string pGamertag)
+        internal NetworkGamer()
         {
-            Gamertag = pGamertag;
         }
-
-        public string Gamertag { get; private set; }
     }
 
     /// <summary>
@@ -71,8 +68,7 @@ namespace Microsoft.Xna.Framework.Net
         internal Queue<KeyValuePair<NetworkGamer, byte[]>> mInbox = new Queue<KeyValuePair<NetworkGamer, byte[]>>();
         internal List<NetworkGamer> mSession;
 
-        internal LocalNetworkGamer(string pGamertag, List<NetworkGamer> pSession)
-            : base(pGamertag)
+        internal LocalNetworkGamer(List<NetworkGamer> pSession)
         {
             mSession = pSession;
         }
@@ -147,7 +143,7 @@ namespace Microsoft.Xna.Framework.Net
         private NetworkSession(Hosted pHosted, IEnumerable<SignedInGamer> pLocalGamers)
         {
             mHosted = pHosted;
-            mLocalGamers = pLocalGamers.Select(g => new LocalNetworkGamer(g.Gamertag, pHosted.Gamers)).ToList();
+            mLocalGamers = pLocalGamers.Select(g => new LocalNetworkGamer(pHosted.Gamers)).ToList();
             mHosted.Gamers.AddRange(mLocalGamers);
         }
 

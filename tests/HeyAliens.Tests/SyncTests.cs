@@ -45,7 +45,7 @@ namespace HeyAliens.Tests
                 NetworkSession tForeign = NetworkSession.Create(NetworkSessionType.PlayerMatch, new[] { new SignedInGamer("Foreign", PlayerIndex.One) }, 2, 0, tForeignGame);
                 yield return ToMenu();
                 yield return JoinAsOtherConsole();
-                Assert.Equal(0, tForeign.RemoteGamers.Count);
+                Assert.Empty(tForeign.RemoteGamers);
                 PacketReader tReader = new PacketReader();
                 NetworkGamer tSender;
                 mOther.LocalGamers[0].ReceiveData(tReader, out tSender);
@@ -54,7 +54,7 @@ namespace HeyAliens.Tests
                 yield return Down(4);
                 yield return Btn.A;
                 yield return 10;
-                Assert.Equal(1, mOther.RemoteGamers.Count);
+                Assert.Single(mOther.RemoteGamers);
                 PacketWriter tWriter = new PacketWriter();
                 foreach (Score tScore in tTheirs)
                 {
@@ -65,7 +65,7 @@ namespace HeyAliens.Tests
                 yield return (Func<bool>)(() => false);
             }
             Assert.Equal(tExpected, Engine.Scores);
-            Assert.Equal(0, mOther.RemoteGamers.Count);
+            Assert.Empty(mOther.RemoteGamers);
         }
 
         [Fact]
@@ -80,7 +80,7 @@ namespace HeyAliens.Tests
                 yield return JoinAsOtherConsole();
                 Guide.SignOut(PlayerIndex.One);
                 yield return On(UIHelper.ScreenNames.ChangedSignIn);
-                Assert.Equal(0, mOther.RemoteGamers.Count);
+                Assert.Empty(mOther.RemoteGamers);
             }
         }
 
