@@ -62,9 +62,10 @@ namespace HeyAliens.Tests
     }
 
     /// <summary>
-    /// Runs the real game loop and steps a script once a frame. A script yields a Btn (pressed,
-    /// held and let go), an int (frames to wait), a TimeSpan (game time to wait), a Func&lt;bool&gt;
-    /// (wait until true) or another script. The game exits when the script ends.
+    /// Runs the real game loop and steps a script once a frame. A script yields a Btn (down for
+    /// one frame, then three frames to settle), an int (frames to wait, 0 for the next frame), a
+    /// TimeSpan (game time to wait), a Func&lt;bool&gt; (wait until true) or another script.
+    /// The game exits when the script ends.
     /// </summary>
     public class Driver : GameComponent
     {
@@ -144,7 +145,7 @@ namespace HeyAliens.Tests
                 throw new TimeoutException("The script is stuck at " + mScripts.Peek().Current);
             if (EachFrame != null)
                 EachFrame();
-            if (mHeld != null && mFrames == 3)
+            if (mHeld != null)
             {
                 Pad.Button(mHeld.Value, false);
                 mHeld = null;
@@ -169,7 +170,7 @@ namespace HeyAliens.Tests
                 case Btn tButton:
                     Pad.Button(tButton, true);
                     mHeld = tButton;
-                    mFrames = 6;
+                    mFrames = 3;
                     break;
                 case int tFrames:
                     mFrames = tFrames;

@@ -51,7 +51,7 @@ namespace HeyAliens.Tests
                 foreach (short tStick in new short[] { 32767, -32767 })
                 {
                     Pad.Axis(1, tStick);
-                    yield return 3;
+                    yield return 0;
                     Pad.Axis(1, 0);
                     yield return TimeSpan.FromMilliseconds(300);
                     Assert.Equal(tStick > 0 ? 2 : 1, Get<int>(tMenu, "mMenuOption"));
@@ -137,8 +137,9 @@ namespace HeyAliens.Tests
                 yield return (Func<bool>)(() => Get<int>(tGame, "Level") == 1);
                 float tStartX = Get<Vector2>(tGame, "mPlayerPos").X;
                 Pad.Axis(0, 32767);
-                yield return 3;
+                yield return 0;
                 Pad.Axis(0, 0);
+                yield return 3;
                 Assert.True(Get<Vector2>(tGame, "mPlayerPos").X > tStartX);
                 Pad.Button(Btn.A, true);
                 yield return (Func<bool>)(() => Get<int>(tGame, "Score") > 0);
