@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static HeyAliens.Tests.Driver;
 
@@ -33,7 +34,7 @@ namespace HeyAliens.Tests
         /// <summary>
         /// Holds a button on a new pad in the running game.
         /// </summary>
-        private static void Hold(Btn pButton)
+        private static void Hold(Buttons pButton)
         {
             Pad.Attach();
             Thread.Sleep(500);
@@ -76,15 +77,15 @@ namespace HeyAliens.Tests
                 Crash(() =>
                 {
                     tShown = Get<string>(Await<GPOD>("mSpriteBatch"), "mErrString");
-                    Hold(Btn.Back);
+                    Hold(Buttons.Back);
                 });
                 Assert.Contains("Planet", tShown);
                 Crash(() =>
                 {
                     Await<GPOD>("mSpriteBatch");
-                    Hold(Btn.Y);
+                    Hold(Buttons.Y);
                     tShown = Get<string>(Await<CrashScreen>("mFont"), "mErrString");
-                    Hold(Btn.Back);
+                    Hold(Buttons.Back);
                 });
                 Assert.Contains("NullReferenceException", tShown);
             }

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
 using Xunit;
@@ -14,11 +15,6 @@ using Xunit;
 
 namespace HeyAliens.Tests
 {
-    /// <summary>
-    /// SDL's button numbers on a virtual game controller.
-    /// </summary>
-    public enum Btn { A, B, X, Y, Back, Guide, Start, LeftStick, RightStick, LeftShoulder, RightShoulder, DPadUp, DPadDown }
-
     /// <summary>
     /// A virtual pad on MonoGame's own SDL. It shows up as the next free PlayerIndex.
     /// </summary>
@@ -34,6 +30,11 @@ namespace HeyAliens.Tests
 
         private static IntPtr mJoystick;
 
+        /// <summary>
+        /// The buttons in SDL's order for a virtual game controller.
+        /// </summary>
+        private static readonly Buttons[] mOrder = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Back, Buttons.BigButton, Buttons.Start, Buttons.LeftStick, Buttons.RightStick, Buttons.LeftShoulder, Buttons.RightShoulder, Buttons.DPadUp, Buttons.DPadDown };
+
         private static IntPtr Function(string pName)
         {
             object tLibrary = typeof(Game).Assembly.GetType("Sdl").GetField("NativeLibrary", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
@@ -47,9 +48,9 @@ namespace HeyAliens.Tests
             mJoystick = ((delegate* unmanaged<int, IntPtr>)Function("SDL_JoystickOpen"))(tIndex);
         }
 
-        public static void Button(Btn pButton, bool pDown)
+        public static void Button(Buttons pButton, bool pDown)
         {
-            ((delegate* unmanaged<IntPtr, int, byte, int>)Function("SDL_JoystickSetVirtualButton"))(mJoystick, (int)pButton, (byte)(pDown ? 1 : 0));
+            ((delegate* unmanaged<IntPtr, int, byte, int>)Function("SDL_JoystickSetVirtualButton"))(mJoystick, Array.IndexOf(mOrder, pButton), (byte)(pDown ? 1 : 0));
         }
 
         /// <summary>
@@ -62,8 +63,8 @@ namespace HeyAliens.Tests
     }
 
     /// <summary>
-    /// Runs the real game loop and steps a script once a frame. A script yields a Btn (down for
-    /// one frame, then three frames to settle), an int (frames to wait, 0 for the next frame), a
+    /// Runs the real game loop and steps a script once a frame. A script yields a button (down
+    /// until pad one reads it, then three frames to settle), an int (frames to wait, 0 for the next frame), a
     /// TimeSpan (game time to wait), a Func&lt;bool&gt; (wait until true) or another script.
     /// The game exits when the script ends.
     /// </summary>
@@ -76,7 +77,7 @@ namespace HeyAliens.Tests
         private int mFrames;
         private TimeSpan mUntilTime;
         private Func<bool> mUntil;
-        private Btn? mHeld;
+        private Buttons? mHeld;
         private DateTime mDeadline = DateTime.Now.AddSeconds(60);
 
         private Driver(Game pGame, IEnumerable pScript)
@@ -147,8 +148,11 @@ namespace HeyAliens.Tests
                 EachFrame();
             if (mHeld != null)
             {
+                if (!GamePad.GetState(PlayerIndex.One).IsButtonDown(mHeld.Value))
+                    return;
                 Pad.Button(mHeld.Value, false);
                 mHeld = null;
+                mFrames = 3;
             }
             if (mFrames > 0)
             {
@@ -167,10 +171,9 @@ namespace HeyAliens.Tests
             }
             switch (mScripts.Peek().Current)
             {
-                case Btn tButton:
+                case Buttons tButton:
                     Pad.Button(tButton, true);
                     mHeld = tButton;
-                    mFrames = 3;
                     break;
                 case int tFrames:
                     mFrames = tFrames;
@@ -223,7 +226,7 @@ namespace HeyAliens.Tests
         public static IEnumerable ToMenu()
         {
             yield return On(UIHelper.ScreenNames.Start);
-            yield return Btn.Start;
+            yield return Buttons.Start;
             yield return On(UIHelper.ScreenNames.MainMenu);
         }
 
@@ -234,7 +237,7 @@ namespace HeyAliens.Tests
         {
             for (int i = 0; i < pTimes; i++)
             {
-                yield return Btn.DPadDown;
+                yield return Buttons.DPadDown;
                 yield return TimeSpan.FromMilliseconds(300);
             }
         }

@@ -3,6 +3,7 @@ using System.Collections;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static HeyAliens.Tests.Driver;
 
@@ -22,7 +23,7 @@ namespace HeyAliens.Tests
             {
                 yield return On(UIHelper.ScreenNames.Start);
                 Assert.Null(Gamer.SignedInGamers[PlayerIndex.One]);
-                yield return Btn.Start;
+                yield return Buttons.Start;
                 yield return On(UIHelper.ScreenNames.MainMenu);
                 Assert.Equal(Environment.UserName, Engine.GamerName);
                 Assert.NotSame(Get<Texture2D>(Engine, "mDefaultGP"), Engine.GamerPicture);
@@ -40,7 +41,7 @@ namespace HeyAliens.Tests
                 yield return ToMenu();
                 Guide.SignOut(PlayerIndex.One);
                 yield return On(UIHelper.ScreenNames.ChangedSignIn);
-                yield return Btn.A;
+                yield return Buttons.A;
                 Assert.Equal(UIHelper.ScreenNames.Start, Active.Name);
             }
         }
@@ -55,7 +56,7 @@ namespace HeyAliens.Tests
             {
                 yield return ToMenu();
                 EachFrame = () => tOpened |= Guide.IsVisible;
-                yield return Btn.Y;
+                yield return Buttons.Y;
             }
             Assert.True(tOpened);
             Assert.True(Guide.IsTrialMode);
@@ -72,7 +73,7 @@ namespace HeyAliens.Tests
             {
                 Guide.SimulateTrialMode = pTrial;
                 yield return ToMenu();
-                yield return Btn.A;
+                yield return Buttons.A;
                 Screen tGame = Active;
                 yield return (Func<bool>)(() => Get<int>(tGame, "Level") == 1);
                 Set(tGame, "Level", 5);
@@ -92,23 +93,23 @@ namespace HeyAliens.Tests
             {
                 yield return ToMenu();
                 yield return Down(1);
-                yield return Btn.A;
-                yield return Btn.A;
+                yield return Buttons.A;
+                yield return Buttons.A;
                 Assert.Equal("HV", B360.Graphics.Name);
-                yield return Btn.B;
-                yield return Btn.A;
-                yield return Btn.Y;
+                yield return Buttons.B;
+                yield return Buttons.A;
+                yield return Buttons.Y;
                 Assert.Equal("HV", B360.Graphics.Name);
                 Guide.SimulateTrialMode = false;
-                yield return Btn.Y;
+                yield return Buttons.Y;
                 Assert.Equal("Retro", B360.Graphics.Name);
-                yield return Btn.Start;
-                yield return Btn.Back;
+                yield return Buttons.Start;
+                yield return Buttons.Back;
                 yield return Down(1);
-                yield return Btn.A;
+                yield return Buttons.A;
                 foreach (string tPack in new[] { "Fuzed", "JustBlocks", "HV" })
                 {
-                    yield return Btn.A;
+                    yield return Buttons.A;
                     Assert.Equal(tPack, B360.Graphics.Name);
                 }
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static HeyAliens.Tests.Driver;
 
@@ -45,7 +46,7 @@ namespace HeyAliens.Tests
                 Screen tMenu = Active;
                 yield return Down(2);
                 Assert.Equal(2, Get<int>(tMenu, "mMenuOption"));
-                yield return Btn.DPadUp;
+                yield return Buttons.DPadUp;
                 yield return TimeSpan.FromMilliseconds(300);
                 Assert.Equal(1, Get<int>(tMenu, "mMenuOption"));
                 foreach (short tStick in new short[] { 32767, -32767 })
@@ -61,12 +62,12 @@ namespace HeyAliens.Tests
                 {
                     if (i > 0)
                         yield return Down(i + 1);
-                    yield return Btn.A;
+                    yield return Buttons.A;
                     Assert.Equal(tScreens[i], Active.Name);
-                    yield return i == 1 ? Btn.Back : Btn.B;
+                    yield return i == 1 ? Buttons.Back : Buttons.B;
                     Assert.Equal(UIHelper.ScreenNames.MainMenu, Active.Name);
                 }
-                yield return Btn.B;
+                yield return Buttons.B;
                 Assert.Equal(UIHelper.ScreenNames.Start, Active.Name);
             }
         }
@@ -80,28 +81,28 @@ namespace HeyAliens.Tests
             {
                 yield return ToMenu();
                 yield return Down(1);
-                yield return Btn.A;
+                yield return Buttons.A;
                 yield return Down(1);
-                yield return Btn.A;
+                yield return Buttons.A;
                 Assert.False(Engine.MusicEnabled);
                 Assert.Equal(MediaState.Paused, MediaPlayer.State);
-                yield return Btn.A;
+                yield return Buttons.A;
                 Assert.True(Engine.MusicEnabled);
                 Assert.Equal(MediaState.Playing, MediaPlayer.State);
                 yield return Down(1);
-                yield return Btn.A;
+                yield return Buttons.A;
                 Assert.Equal(0, Engine.SoundVolume);
-                yield return Btn.A;
+                yield return Buttons.A;
                 Assert.Equal(1, Engine.SoundVolume);
                 Assert.Equal(0.1f, SoundEffect.MasterVolume, 3);
                 yield return Down(1);
-                yield return Btn.A;
+                yield return Buttons.A;
                 Assert.Equal(6, Engine.MusicVolume);
                 Assert.Equal(0.6f, MediaPlayer.Volume, 3);
                 for (int i = 0; i < 5; i++)
-                    yield return Btn.A;
+                    yield return Buttons.A;
                 Assert.Equal(0, Engine.MusicVolume);
-                yield return Btn.B;
+                yield return Buttons.B;
                 Assert.Equal(UIHelper.ScreenNames.MainMenu, Active.Name);
             }
         }
@@ -116,7 +117,7 @@ namespace HeyAliens.Tests
                 yield return ToMenu();
                 Array.Reverse(Engine.Scores);
                 yield return Down(2);
-                yield return Btn.A;
+                yield return Buttons.A;
                 Assert.Equal(UIHelper.ScreenNames.Highscores, Active.Name);
                 int[] tShown = Engine.Scores.Take(10).Select(s => s.GameScore).ToArray();
                 Assert.Equal(new[] { 1000000, 900000, 800000, 700000, 600000, 400000, 200000, 100000, 50000, 10000 }, tShown);
@@ -131,7 +132,7 @@ namespace HeyAliens.Tests
             IEnumerable Script()
             {
                 yield return ToMenu();
-                yield return Btn.A;
+                yield return Buttons.A;
                 Screen tGame = Active;
                 Assert.Equal(UIHelper.ScreenNames.Game, tGame.Name);
                 yield return (Func<bool>)(() => Get<int>(tGame, "Level") == 1);
@@ -141,25 +142,25 @@ namespace HeyAliens.Tests
                 Pad.Axis(0, 0);
                 yield return 3;
                 Assert.True(Get<Vector2>(tGame, "mPlayerPos").X > tStartX);
-                Pad.Button(Btn.A, true);
+                Pad.Button(Buttons.A, true);
                 yield return (Func<bool>)(() => Get<int>(tGame, "Score") > 0);
-                Pad.Button(Btn.A, false);
+                Pad.Button(Buttons.A, false);
                 yield return (Func<bool>)(() => Get<int>(tGame, "Lives") < 5);
-                yield return Btn.Start;
+                yield return Buttons.Start;
                 Assert.True(Get<bool>(tGame, "isPaused"));
-                yield return Btn.Start;
+                yield return Buttons.Start;
                 Assert.False(Get<bool>(tGame, "isPaused"));
                 Set(tGame, "Lives", 0);
                 yield return (Func<bool>)(() => Get<int>(tGame, "Lives") < 0);
                 Assert.False(Get<bool>(tGame, "trialdead"));
                 int tScore = Get<int>(tGame, "Score");
                 Assert.Contains(new Score(Engine.GamerName, tScore), Engine.Scores);
-                yield return Btn.Start;
+                yield return Buttons.Start;
                 Assert.Equal(UIHelper.ScreenNames.MainMenu, Active.Name);
-                yield return Btn.A;
-                yield return Btn.Start;
+                yield return Buttons.A;
+                yield return Buttons.Start;
                 Assert.True(Get<bool>(tGame, "isPaused"));
-                yield return Btn.Back;
+                yield return Buttons.Back;
                 Assert.Equal(UIHelper.ScreenNames.MainMenu, Active.Name);
             }
         }

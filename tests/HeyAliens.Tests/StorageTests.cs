@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static HeyAliens.Tests.Driver;
 
@@ -48,7 +49,7 @@ namespace HeyAliens.Tests
                 yield return (Func<bool>)(() => B360.SaveDevice != null && B360.SaveDevice.IsReady);
                 Assert.Equal(tDefaults, Engine.Scores);
                 Assert.False(File.Exists(ScoresFile));
-                yield return Btn.A;
+                yield return Buttons.A;
                 Set(Active, "Score", 123456);
                 Set(Active, "mAlienPos", new Vector2(0, 2000));
                 yield return (Func<bool>)(() => (tSaved = ReadSaved()) != null && tSaved.Contains(new Score(Engine.GamerName, 123456)));
@@ -61,7 +62,7 @@ namespace HeyAliens.Tests
                 yield return (Func<bool>)(() => B360.SaveDevice != null && B360.SaveDevice.IsReady);
                 Assert.Equal(tSaved, Engine.Scores);
                 yield return Down(2);
-                yield return Btn.A;
+                yield return Buttons.A;
                 Assert.Equal(UIHelper.ScreenNames.Highscores, Active.Name);
                 Assert.Contains(new Score(Engine.GamerName, 123456), Engine.Scores.Take(10));
             }

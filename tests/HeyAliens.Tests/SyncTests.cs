@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static HeyAliens.Tests.Driver;
 
@@ -52,7 +53,7 @@ namespace HeyAliens.Tests
                 Assert.Equal(Engine.Scores, Enumerable.Range(0, 20).Select(i => new Score(tReader.ReadString(), tReader.ReadInt32())));
                 tExpected = Engine.Scores.Take(10).Concat(tTheirs.OrderByDescending(s => s.GameScore).Take(9)).Append(Engine.Scores[19]).OrderByDescending(s => s.GameScore).ToArray();
                 yield return Down(4);
-                yield return Btn.A;
+                yield return Buttons.A;
                 yield return 10;
                 Assert.Single(mOther.RemoteGamers);
                 PacketWriter tWriter = new PacketWriter();
@@ -94,7 +95,7 @@ namespace HeyAliens.Tests
                 yield return ToMenu();
                 Assert.Empty(NetworkSession.sHosted);
                 yield return Down(4);
-                yield return Btn.A;
+                yield return Buttons.A;
                 yield return (Func<bool>)(() => false);
             }
         }
