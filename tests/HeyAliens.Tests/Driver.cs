@@ -64,9 +64,9 @@ namespace HeyAliens.Tests
 
     /// <summary>
     /// Runs the real game loop and steps a script once a frame. A script yields a button (down
-    /// until pad one reads it, then three frames to settle), an int (frames to wait, 0 for the next frame), a
-    /// TimeSpan (game time to wait), a Func&lt;bool&gt; (wait until true) or another script.
-    /// The game exits when the script ends.
+    /// until pad one reads it, then three frames to settle), an int (frames to wait, 0 for the
+    /// next frame), a TimeSpan (game time to wait), a Func&lt;bool&gt; (wait until true) or
+    /// another script. The game exits when the script ends.
     /// </summary>
     public class Driver : GameComponent
     {
@@ -90,15 +90,15 @@ namespace HeyAliens.Tests
         /// <summary>
         /// Starts a fresh game, runs the script in it and disposes of it.
         /// </summary>
-        /// <param name="pScript">The script, given the game.</param>
+        /// <param name="pScript">Makes the script.</param>
         /// <param name="pKeepSaves">Keep the save folder of the last run.</param>
-        public static void Run(Func<AliensGame, IEnumerable> pScript, bool pKeepSaves = false)
+        public static void Run(Func<IEnumerable> pScript, bool pKeepSaves = false)
         {
             Reset(pKeepSaves);
             using (Engine = new AliensGame())
             {
                 Pad.Attach();
-                Engine.Components.Add(new Driver(Engine, pScript(Engine)));
+                Engine.Components.Add(new Driver(Engine, pScript()));
                 try
                 {
                     Engine.Run();

@@ -17,7 +17,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void StartSignsInThenOpensTheMenuWithGamerNameAndPicture()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -34,7 +34,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void SignOutInTheMenuShowsSignInChangedThenAGoesToStart()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -50,7 +50,7 @@ namespace HeyAliens.Tests
         public void YInTheMenuOpensTheMarketplaceAndTheGameStaysInTrial()
         {
             bool tOpened = false;
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -67,7 +67,7 @@ namespace HeyAliens.Tests
         [InlineData(false)]
         public void LevelSixEndsTheGameOnlyInTrial(bool pTrial)
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -87,7 +87,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void GraphicsPacksStayInTrialAndCycleInTheFullGame()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {

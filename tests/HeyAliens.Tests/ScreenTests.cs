@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using Xunit;
 using static HeyAliens.Tests.Driver;
 
@@ -20,7 +20,7 @@ namespace HeyAliens.Tests
         public void StartShowsSplashThenStartScreenWithMusicPlaylist()
         {
             List<string> tScreens = new List<string>();
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -38,7 +38,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void MainMenuMovesAndOpensEachScreenThenBackReturns()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -75,7 +75,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void OptionsToggleMusicAndStepAndWrapVolumes()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -110,7 +110,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void HighscoresShowTheTenBestSorted()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -127,7 +127,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void PlayFiresScoresLosesLivesPausesAndDies()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {

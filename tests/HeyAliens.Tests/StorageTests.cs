@@ -39,8 +39,8 @@ namespace HeyAliens.Tests
         public void ScoresAreSavedAtGameOverAndLoadedAtTheNextSignIn()
         {
             Score[] tSaved = null;
-            Run(pGame => FirstRun());
-            Run(pGame => SecondRun(), true);
+            Run(FirstRun);
+            Run(SecondRun, true);
 
             IEnumerable FirstRun()
             {

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
 using Xunit;
 using static HeyAliens.Tests.Driver;
 
@@ -36,7 +36,7 @@ namespace HeyAliens.Tests
         {
             Score[] tTheirs = Enumerable.Range(1, 20).Select(i => new Score("Other " + i, i * 45000 + 1)).ToArray();
             Score[] tExpected = null;
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -72,7 +72,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void SignOutDuringSyncLeavesTheSession()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
@@ -88,7 +88,7 @@ namespace HeyAliens.Tests
         [Fact]
         public void ExitInTrialEndsTheGameWithoutSync()
         {
-            Run(pGame => Script());
+            Run(Script);
 
             IEnumerable Script()
             {
