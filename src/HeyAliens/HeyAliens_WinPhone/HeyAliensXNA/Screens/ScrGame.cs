@@ -221,6 +221,7 @@ namespace HeyAliens
                                 B360.Game.ActivePad.Vibrate(1000, 1, 1);
                                 B360.Sounds.Dead.Play();
                                 SubmitScore();
+                                return;
                             }
                         }
                     }
@@ -251,6 +252,7 @@ namespace HeyAliens
                             Lives = -1;
                             B360.Sounds.Dead.Play();
                             SubmitScore();
+                            return;
                         }
                     }
                 }
