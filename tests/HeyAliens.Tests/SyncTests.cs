@@ -37,6 +37,9 @@ namespace HeyAliens.Tests
             Score[] tTheirs = Enumerable.Range(1, 20).Select(i => new Score("Other " + i, i * 45000 + 1)).ToArray();
             Score[] tExpected = null;
             Run(Script);
+            Assert.Equal(tExpected, Engine.Scores);
+            Assert.Empty(mOther.RemoteGamers);
+            Run(OtherLeaves);
 
             IEnumerable Script()
             {
@@ -65,8 +68,17 @@ namespace HeyAliens.Tests
                 mOther.LocalGamers[0].SendData(tWriter, SendDataOptions.ReliableInOrder);
                 yield return (Func<bool>)(() => false);
             }
-            Assert.Equal(tExpected, Engine.Scores);
-            Assert.Empty(mOther.RemoteGamers);
+
+            IEnumerable OtherLeaves()
+            {
+                Guide.SimulateTrialMode = false;
+                yield return ToMenu();
+                yield return JoinAsOtherConsole();
+                yield return Down(4);
+                yield return Buttons.A;
+                mOther.Dispose();
+                yield return (Func<bool>)(() => false);
+            }
         }
 
         [Fact]

@@ -107,6 +107,10 @@ namespace DalriNo {
                 mSyncing = false;
                 mSynced = true;
             }
+            if (mSyncing && mSession.RemoteGamers.Count == 0) {
+                mTarget.endSynchronization();
+                mSyncing = false;
+            }
         }
     }
 }
