@@ -150,7 +150,7 @@ namespace HeyAliens
 			string sTitle02 = "Ill Mash You Up";
 			B360.Game.Batch.DrawBorderedText(mMenuTitleFont, sTitle02, new Vector2(B360.Game.Center.X, B360.Game.TSA.Top) - new Vector2(mMenuTitleFont.MeasureString(sTitle02).X / 2, -120), Color.Black, Color.Lime, 2);
 
-			float Title = -.15f;
+			float Tilt = -.15f;
 
 			for (int i = 0; i < mMenuOptions.Count; i++)
 			{
@@ -159,9 +159,9 @@ namespace HeyAliens
 
 				float Scale = (mMenuOption == i) ? 1.2f : 1.0f;
 				Color cColor = (mMenuOption == i) ? new Color(10, 140, 25) : Color.White;
-				Color cBorderColor = (mMenuOption == i) ? new Color(10, 60, 25) : new Color(10, 60, 25);
+				Color cBorderColor = new Color(10, 60, 25);
 
-				B360.Game.Batch.DrawBorderedText(mMenuFont, mMenuOptions[i], v2Pos, cColor, Title, v2Size / 2, Scale, SpriteEffects.None, 0, cBorderColor, 2);
+				B360.Game.Batch.DrawBorderedText(mMenuFont, mMenuOptions[i], v2Pos, cColor, Tilt, v2Size / 2, Scale, SpriteEffects.None, 0, cBorderColor, 2);
 			}
 
 			string sButtonText;
