@@ -112,8 +112,8 @@ namespace HeyAliens
 
         //360 variables
         public Rectangle TSA { get { return GraphicsDevice.Viewport.TitleSafeArea; } }
-        public Vector2 Resolution { get { Viewport v = GraphicsDevice.Viewport; return new Vector2(v.Width, GraphicsDevice.Viewport.Height); } }
-        public Vector2 Center { get { Viewport v = GraphicsDevice.Viewport; return new Vector2(v.Width / 2, GraphicsDevice.Viewport.Height / 2); } }
+        public Vector2 Resolution { get { Viewport v = GraphicsDevice.Viewport; return new Vector2(v.Width, v.Height); } }
+        public Vector2 Center { get { Viewport v = GraphicsDevice.Viewport; return new Vector2(v.Width / 2, v.Height / 2); } }
         public bool VSync { get { return mGFXDeviceManager.SynchronizeWithVerticalRetrace; } protected set { mGFXDeviceManager.SynchronizeWithVerticalRetrace = value; } }
 
         //Drawing Members
